@@ -160,6 +160,14 @@ public class GameControl : MonoBehaviour {
 			newLine.gameObject.SetActive(false);
 		}
 		
+		//Fill and create the touch particle pool, one system for each finger
+		particlePool = new List<ParticleSystem>();
+		for(int i = 0; i < 5; i ++) {
+			Transform newParticle = Instantiate(particlePrefab, Vector3.zero, Quaternion.identity) as Transform;
+			newParticle.parent = transform;
+			particlePool.Add(newParticle.GetComponent<ParticleSystem>());
+		}
+		
 		//Create and initialize the columns
 		columns = new List<Column>();
 		for(int i = 0; i < 4; i ++) {
@@ -348,6 +356,7 @@ public class GameControl : MonoBehaviour {
 		speed = speed + (targetSpeed - speed) * Time.deltaTime;
 
 		CheckDots();
+		MoveParticles();
 
 		if (lineDots.Count > 0) {
 			// The oldest chain dot is recycled only once it and its connections are off screen,
@@ -643,7 +652,7 @@ public class GameControl : MonoBehaviour {
 		eSocial.ReportProgress("ACHIEVEMENT_GAMES_1000", Mathf.Clamp(((float) eTracker.GetInt("games_started", 0))/1000f * 100, 0f, 100f));
 		
 		// Update the leaderboard
-		eSocial.ReportScore(bestScore, "LEADERBOARD_BEST_SCORE");
+		eSocial.ReportScore(bestScore, GPGSIds.leaderboard_top_scores);
 				
 		// Update Quest if necessary
 		eQuests.UpdateQuests();
@@ -677,6 +686,7 @@ public class GameControl : MonoBehaviour {
 		Invoke("ShowMainMenu", 2);
 		
 		ReportProgress();
+		TakeScreenshot();
 
 		int dotsJoined = score - starsRound;
 		Analytics.CustomEvent("game_over", new Dictionary<string, object>

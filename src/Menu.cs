@@ -42,7 +42,7 @@ public class Menu : MonoBehaviour {
 				switch(action){
 						case "ShowScores":
 								if(gameControl.state != "playing") {
-										eSocial.ShowUI("YOUR_LEADERBOARD_ID");
+										eSocial.ShowUI(GPGSIds.leaderboard_top_scores);
 								}
 								gameControl.ButtonWait();
 								break;
