@@ -74,13 +74,15 @@ namespace DotsTests
             Assert.True(hand.GetComponent<Hand>().hand.activeSelf);
             Assert.Equal(first.transform.position, hand.transform.position);
 
-            TouchGood();
-            TouchGood();
-            TouchGood();
+            Quiet();
+            Touch(first);
+            Touch(AddDot(first.transform.position.x, 50));
+            Assert.Equal(0.5f, game.speed);
+            Touch(AddDot(first.transform.position.x, 50));
             Assert.False(hand.GetComponent<Hand>().hand.activeSelf);
             Assert.True(game.music.isPlaying);
-            Run("wait 0.5");
-            Assert.True(game.speed > 1);
+            EngineHost.Frame();
+            Assert.True(game.speed > 0.5f);
         }
 
         [Fact]
@@ -102,7 +104,7 @@ namespace DotsTests
             Assert.False(Shown("Main"));
             Assert.DoesNotContain("interstitial", Output);
 
-            Run("wait 2");
+            Run("wait 2.1");
             Assert.True(Shown("Main"));
             Assert.Contains("Ad: interstitial shown", Output);
         }

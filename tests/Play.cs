@@ -51,7 +51,7 @@ namespace DotsTests
         protected void Start(int bestScore = -1, Action before = null)
         {
             foreach ((FieldInfo field, object value) in statics)
-                field.SetValue(null, value is ICollection ? Activator.CreateInstance(value.GetType(), value) : value);
+                field.SetValue(null, value is IEnumerable && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), value) : value);
             EngineHost.Reset();
             EngineHost.SetPrefsFile(prefs);
             if (bestScore >= 0)
