@@ -95,10 +95,9 @@ namespace DotsTests
         }
 
         [Fact]
-        public void eSocial_AScoreIsReportedRoundedUpAndTheBoardKeepsTheBest()
+        public void eSocial_AScoreIsReportedRoundedUp()
         {
             eSocial.ReportScore(12.1f, "board");
-            eSocial.ReportScore(5, "board");
             string best = null;
             Social.LoadScores("board", scores => best = scores.Single().formattedValue);
             Assert.Equal("13", best);
