@@ -1,9 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Billing;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Events;
 using IndieYP;
 using UnityEngine;
 using UnityEngine.UI;
@@ -236,9 +233,7 @@ namespace DotsTests
             TouchGood();
             TouchGood();
             AwaitEnd();
-            ulong joined = 0;
-            PlayGamesPlatform.Instance.Events.FetchEvent(DataSource.ReadNetworkOnly, "EVENT_DOTS_JOINED", (status, e) => joined = e.CurrentCount);
-            Assert.Equal((ulong)game.score, joined);
+            Assert.Equal((ulong)game.score, JoinedDots());
         }
 
         [Fact]

@@ -6,6 +6,8 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using DotsExample;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
 using UnityEngine;
 using Xunit;
 
@@ -112,6 +114,14 @@ namespace DotsTests
             for (int frame = 0; frame < 1200 && game.state == "playing"; frame++)
                 EngineHost.Frame();
             Assert.Equal("menu", game.state);
+        }
+
+        /// <summary>The count of the quest's dots-joined event on Play Games; it throws if the fetch never answers.</summary>
+        protected static ulong JoinedDots()
+        {
+            ulong? joined = null;
+            PlayGamesPlatform.Instance.Events.FetchEvent(DataSource.ReadNetworkOnly, "EVENT_DOTS_JOINED", (status, e) => joined = e.CurrentCount);
+            return joined.Value;
         }
 
         /// <summary>Stops the columns, so that only the test's own dots come.</summary>

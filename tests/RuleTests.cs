@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Billing;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -73,9 +72,7 @@ namespace DotsTests
             Run("click Menu DoAction Start");
             TouchGood();
             AwaitEnd();
-            ulong joined = 1;
-            PlayGamesPlatform.Instance.Events.FetchEvent(DataSource.ReadNetworkOnly, "EVENT_DOTS_JOINED", (status, e) => joined = e.CurrentCount);
-            Assert.Equal(0UL, joined);
+            Assert.Equal(0UL, JoinedDots());
         }
 
         [Fact]
@@ -89,9 +86,7 @@ namespace DotsTests
             Run("wait 1", "click Menu DoAction ShowAchievements", "click Menu DoAction ShowScores");
             Assert.Contains("Leaderboard YOUR_LEADERBOARD_TOP_SCORES_ID: no scores", Output);
             Assert.Contains("Achievements: \n", Output);
-            ulong joined = 1;
-            PlayGamesPlatform.Instance.Events.FetchEvent(DataSource.ReadNetworkOnly, "EVENT_DOTS_JOINED", (status, e) => joined = e.CurrentCount);
-            Assert.Equal(0UL, joined);
+            Assert.Equal(0UL, JoinedDots());
         }
 
         [Fact]

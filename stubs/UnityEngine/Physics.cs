@@ -151,9 +151,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>An orthographic camera, the only kind the game uses.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         public static Camera main => (Camera)Object.FindObjectOfType(typeof(Camera));
