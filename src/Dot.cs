@@ -107,10 +107,8 @@ public class Dot : MonoBehaviour {
 	public void LineHit () {
 		if (gameControl.state != "playing") return;
 
-		// The death counter rises on any line hit while playing, even for non-bad dots.
-		eTracker.IncrInt("death_line",1,false);
-
 		if (type == "bad") {
+			eTracker.IncrInt("death_line",1,false);
 			blink = true;
 			blinkCounter = 0;
 			gameControl.deathType = "line_hit";
@@ -124,7 +122,7 @@ public class Dot : MonoBehaviour {
 	public void TouchHit () {
 		if (gameControl.state != "playing") return;
 
-		// As with line hits, the counter rises for any touch while playing.
+		// The counter rises for any touch while playing; GameControl sends only bad dots here.
 		eTracker.IncrInt("death_touch",1,false);
 
 		if (type == "bad") {

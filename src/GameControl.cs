@@ -658,7 +658,7 @@ public class GameControl : MonoBehaviour {
 		eQuests.UpdateQuests();
 		// Quest progress counts only while the quest's theme is the current theme.
 		if (currentTheme.name == eQuests.current) {
-			uint howMany = (uint) (score - starsRound);
+			uint howMany = (uint) (score - starsRound / (starDoubler ? 2 : 1));
 			eQuests.IncrementEvent("EVENT_DOTS_JOINED", howMany);
 		}
 	}
@@ -669,8 +669,9 @@ public class GameControl : MonoBehaviour {
 		state = "menu";
 		CancelInvoke("IncreaseSpeed");
 		lastScore = score;
-		// Dots joined is the score minus the stars counted this round.
-		eTracker.IncrInt("dots_joined", (score - starsRound), true);
+		// Dots joined is the score minus the star dots linked this round; starsRound counts them
+		// doubled with the doubler.
+		eTracker.IncrInt("dots_joined", (score - starsRound / (starDoubler ? 2 : 1)), true);
 		ShowBestScore();
 		float topSpeed = PlayerPrefs.GetFloat("topSpeed", 0);
 		if (targetSpeed > topSpeed) {
@@ -688,7 +689,7 @@ public class GameControl : MonoBehaviour {
 		ReportProgress();
 		TakeScreenshot();
 
-		int dotsJoined = score - starsRound;
+		int dotsJoined = score - starsRound / (starDoubler ? 2 : 1);
 		Analytics.CustomEvent("game_over", new Dictionary<string, object>
 		{
 		    { "score", lastScore },

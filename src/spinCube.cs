@@ -7,6 +7,6 @@ public class spinCube : MonoBehaviour {
 	/// Rotation is scaled by frame time, so the speed is in degrees per second.
 	/// </summary>
 	void Update(){
-		gameObject.transform.RotateAround(transform.localPosition, Vector3.up, rotateSpeed * Time.deltaTime);
+		gameObject.transform.RotateAround(transform.position, Vector3.up, rotateSpeed * Time.deltaTime);
 	}
 }

@@ -234,6 +234,18 @@ namespace DotsTests
             TouchGood();
             AwaitEnd();
             Assert.Equal((ulong)game.score, JoinedDots());
+
+            // With the doubler, a linked star still takes one point off the dots joined.
+            ulong joined = JoinedDots();
+            Store.MarkPaid("com.elvonia.dots.doubler");
+            Run("wait 2.1", "click Menu DoAction Doubler", "click Menu DoAction Start");
+            Quiet();
+            Touch(AddDot(-2.19f, 50));
+            Touch(AddDot(-0.73f, 50));
+            Touch(AddDot(0.73f, 22));
+            Touch(AddDot(2.19f, 10));
+            Assert.Equal("+2", game.starsRoundUI.text);
+            Assert.Equal(joined + 2, JoinedDots());
         }
 
         [Fact]
@@ -315,6 +327,12 @@ namespace DotsTests
             Assert.True(social.localPosition.y > 100);
             Assert.NotEqual(scale, GameObject.Find("Gift").transform.localScale);
             Assert.NotEqual(spin.w, GameObject.Find("Cube").transform.rotation.w);
+
+            // The cube spins in place, wherever its parent stands.
+            Transform cube = GameObject.Find("Cube").transform;
+            cube.parent.position = new Vector3(3, 2, 0);
+            Run("wait 1");
+            Assert.True(Vector3.Distance(new Vector3(3, 2, 0), cube.position) < 0.001f);
         }
 
         [Fact]
