@@ -122,10 +122,8 @@ public class Dot : MonoBehaviour {
 	public void TouchHit () {
 		if (gameControl.state != "playing") return;
 
-		// The counter rises for any touch while playing; GameControl sends only bad dots here.
-		eTracker.IncrInt("death_touch",1,false);
-
 		if (type == "bad") {
+			eTracker.IncrInt("death_touch",1,false);
 			blink = true;
 			blinkCounter = 0;
 			gameControl.deathType = "touch_hit";

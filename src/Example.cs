@@ -13,6 +13,7 @@ public class Example : MonoBehaviour
     private ActivityView.UIActivityType[] excludedActivities;
     private byte[] imgBytes;
     private uint imgLength;
+    private Texture2D lastCapture;
 
     public string textForSharing = "Unity 3d plugin";
     public string subjectTitle = "Unity title";
@@ -83,6 +84,9 @@ public class Example : MonoBehaviour
         imgLength = (uint)imgBytes.Length;
 
         screenshotView.GetComponent<Renderer>().material.mainTexture = screenshot;
+        // The capture it replaces is released, so repeated captures hold one texture.
+        if (lastCapture != null) Destroy(lastCapture);
+        lastCapture = screenshot;
     }
 
     IEnumerator loadFromFile(string imagePath)

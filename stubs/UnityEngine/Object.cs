@@ -28,7 +28,11 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        internal virtual bool alive => true;
+        internal bool released;
+        internal virtual bool alive => !released;
+
+        /// <summary>Releases an asset such as a texture; it then tests false, as a destroyed object does.</summary>
+        public static void Destroy(Object obj) => obj.released = true;
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && o.alive;
 
