@@ -658,20 +658,24 @@ public class GameControl : MonoBehaviour {
 		eQuests.UpdateQuests();
 		// Quest progress counts only while the quest's theme is the current theme.
 		if (currentTheme.name == eQuests.current) {
-			uint howMany = (uint) (score - starsRound / (starDoubler ? 2 : 1));
+			uint howMany = (uint) DotsJoined();
 			eQuests.IncrementEvent("EVENT_DOTS_JOINED", howMany);
 		}
 	}
 	
+	// Dots joined is the score minus the star dots linked this round; starsRound counts them
+	// doubled with the doubler.
+	int DotsJoined() {
+		return score - starsRound / (starDoubler ? 2 : 1);
+	}
+
 	public void GameOver() {		
 		ShowWatermark(true);
 
 		state = "menu";
 		CancelInvoke("IncreaseSpeed");
 		lastScore = score;
-		// Dots joined is the score minus the star dots linked this round; starsRound counts them
-		// doubled with the doubler.
-		eTracker.IncrInt("dots_joined", (score - starsRound / (starDoubler ? 2 : 1)), true);
+		eTracker.IncrInt("dots_joined", DotsJoined(), true);
 		ShowBestScore();
 		float topSpeed = PlayerPrefs.GetFloat("topSpeed", 0);
 		if (targetSpeed > topSpeed) {
@@ -689,7 +693,7 @@ public class GameControl : MonoBehaviour {
 		ReportProgress();
 		TakeScreenshot();
 
-		int dotsJoined = score - starsRound / (starDoubler ? 2 : 1);
+		int dotsJoined = DotsJoined();
 		Analytics.CustomEvent("game_over", new Dictionary<string, object>
 		{
 		    { "score", lastScore },
