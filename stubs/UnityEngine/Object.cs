@@ -28,11 +28,11 @@ namespace UnityEngine
     {
         public virtual string name { get; set; }
 
-        internal bool released;
-        internal virtual bool alive => !released;
+        internal bool destroyed;
+        internal virtual bool alive => !destroyed;
 
         /// <summary>Releases an asset such as a texture; it then tests false, as a destroyed object does.</summary>
-        public static void Destroy(Object obj) => obj.released = true;
+        public static void Destroy(Object obj) => obj.destroyed = true;
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && o.alive;
 
@@ -59,7 +59,6 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool destroyed;
 
         public GameObject(string name = "New Game Object")
         {
@@ -72,7 +71,6 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         internal bool live => !destroyed && activeInHierarchy;
-        internal override bool alive => !destroyed;
 
         public static GameObject Find(string name) => EngineHost.objects.FirstOrDefault(g => g.live && g.name == name);
 
