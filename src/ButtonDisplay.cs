@@ -103,6 +103,4 @@ public class ButtonDisplay : MonoBehaviour {
 		ChooseButtons();
 	}
 
-	static Dictionary<string, int> fl;
-
 }

@@ -8,7 +8,6 @@ public class Menu : MonoBehaviour {
 		string currentMenu = string.Empty;
 		bool buttonReady = true;	
 		GameControl gameControl;
-		static Dictionary<string, int> fr;
 
 		void Awake(){
 				// Only Main starts visible and current, Overlay stays on beside it, and every
