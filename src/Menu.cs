@@ -88,15 +88,15 @@ public class Menu : MonoBehaviour {
 		}
 
 		void MenuShow(string newMenu){
-				// This holds the target menu. Nothing changes unless the target exists.
-				Transform oldTransform = MenuTransform(newMenu);
-				if(oldTransform != null) {
+				// Nothing changes unless the target exists.
+				Transform newTransform = MenuTransform(newMenu);
+				if(newTransform != null) {
 						// The old menu is only sent HideMenu, not deactivated. currentMenu must
 						// name an entry in menus, or this lookup returns null.
 						MenuTransform(currentMenu).gameObject.SendMessage("HideMenu", SendMessageOptions.DontRequireReceiver);
 						currentMenu = newMenu;
-						oldTransform.gameObject.SetActive(true);
-						oldTransform.gameObject.SendMessage("ShowMenu", SendMessageOptions.DontRequireReceiver);
+						newTransform.gameObject.SetActive(true);
+						newTransform.gameObject.SendMessage("ShowMenu", SendMessageOptions.DontRequireReceiver);
 				} else{
 						Debug.LogWarning("No menu for: "+newMenu);
 				}
