@@ -336,7 +336,7 @@ public class GameControl : MonoBehaviour {
 		}
 
 		// Only the newest dot in the chain ends the game; an empty chain never does.
-		if (lineDots[(lineDots.Count - 1)] == thisDot) {
+		if (lineDots[lineDots.Count - 1] == thisDot) {
 			GameOver();
 		}
 	}
@@ -450,7 +450,7 @@ public class GameControl : MonoBehaviour {
 				
 				Dot lastHitDot = null;
 				if(lineDots.Count > 0) {
-					lastHitDot = lineDots[(lineDots.Count - 1)];
+					lastHitDot = lineDots[lineDots.Count - 1];
 					lastHitDot.AddConnection(hitDot);
 					hitDot.AddConnection(lastHitDot);
 					if (hitDot.type == "star") {
@@ -634,22 +634,22 @@ public class GameControl : MonoBehaviour {
 		int bestScore = PlayerPrefs.GetInt("bestScore", 0);
 		// Progress is a percentage clamped to 0..100. A best score of 250 gives 100 here, and 50
 		// and 25 on the next two.
-		eSocial.ReportProgress("ACHIEVEMENT_SCORE_100", Mathf.Clamp(((float) bestScore)/100f * 100, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_SCORE_500", Mathf.Clamp(((float) bestScore)/500f * 100, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_SCORE_1000", Mathf.Clamp(((float) bestScore)/1000f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_SCORE_100", Mathf.Clamp(bestScore/100f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_SCORE_500", Mathf.Clamp(bestScore/500f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_SCORE_1000", Mathf.Clamp(bestScore/1000f * 100, 0f, 100f));
 		
 		// Dots
-		eSocial.ReportProgress("ACHIEVEMENT_DOTS_1000", Mathf.Clamp(((float) eTracker.GetInt("dots_joined", 0))/1000f * 100, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_DOTS_10000", Mathf.Clamp(((float) eTracker.GetInt("dots_joined", 0))/10000f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_DOTS_1000", Mathf.Clamp(eTracker.GetInt("dots_joined", 0)/1000f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_DOTS_10000", Mathf.Clamp(eTracker.GetInt("dots_joined", 0)/10000f * 100, 0f, 100f));
 	
 		// Stars
-		eSocial.ReportProgress("ACHIEVEMENT_STARS_100", Mathf.Clamp(((float) eTracker.GetInt("stars_collected", 0))/100f * 100, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_STARS_1000", Mathf.Clamp(((float) eTracker.GetInt("stars_collected", 0))/1000f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_STARS_100", Mathf.Clamp(eTracker.GetInt("stars_collected", 0)/100f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_STARS_1000", Mathf.Clamp(eTracker.GetInt("stars_collected", 0)/1000f * 100, 0f, 100f));
 		
 		// Games Played
-		eSocial.ReportProgress("ACHIEVEMENT_GAMES_100", Mathf.Clamp(((float) eTracker.GetInt("games_started", 0))/100f * 100, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_GAMES_500", Mathf.Clamp(((float) eTracker.GetInt("games_started", 0))/500f * 100, 0f, 100f));
-		eSocial.ReportProgress("ACHIEVEMENT_GAMES_1000", Mathf.Clamp(((float) eTracker.GetInt("games_started", 0))/1000f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_GAMES_100", Mathf.Clamp(eTracker.GetInt("games_started", 0)/100f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_GAMES_500", Mathf.Clamp(eTracker.GetInt("games_started", 0)/500f * 100, 0f, 100f));
+		eSocial.ReportProgress("ACHIEVEMENT_GAMES_1000", Mathf.Clamp(eTracker.GetInt("games_started", 0)/1000f * 100, 0f, 100f));
 		
 		// Update the leaderboard
 		eSocial.ReportScore(bestScore, GPGSIds.leaderboard_top_scores);

@@ -38,7 +38,7 @@ public class GradientUI : BaseMeshEffect {
 			helper.PopulateUIVertex(ref vertex, i);
 			// The factor is 0 at the bottom (gradientColor) and 1 at the top (backgroundColor). A
 			// vertex 25 up a 100-high element gets 0.25.
-			vertex.color = Color.Lerp(gradientColor, backgroundColor, ((vertex.position.y - bottomY) / uiElementHeight));
+			vertex.color = Color.Lerp(gradientColor, backgroundColor, (vertex.position.y - bottomY) / uiElementHeight);
 			helper.SetUIVertex(vertex, i);
 		}
     }

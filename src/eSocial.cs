@@ -117,7 +117,7 @@ public static class eSocial
     public static void ReportScore(float score, string scoreBoardID)
     {
         // Rounded up to a whole number, so 12.1 is reported as 13. Scores must fit in an int.
-        Social.ReportScore((long)Mathf.CeilToInt(score), scoreBoardID, SocialProcessScore);
+        Social.ReportScore(Mathf.CeilToInt(score), scoreBoardID, SocialProcessScore);
 
         if (debug)
             Debug.Log("ESOCIAL: ReportScore: " + score);
