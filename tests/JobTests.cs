@@ -12,7 +12,7 @@ namespace DotsTests
     public class JobTests : Play
     {
         [Fact]
-        public void Job01_StartFillsTheGameAndASecondStartContinuesTheFirst()
+        public void StartFillsTheGameAndASecondStartContinuesTheFirst()
         {
             Assert.True(Shown("Main") && Shown("Overlay") && !Shown("Game") && !Shown("Themes"));
             Assert.Equal(4, game.gameObject.GetComponentsInChildren<Column>().Length);
@@ -37,7 +37,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job02_TouchedGoodDotsScoreAndLinkWhileTheyFallEverFaster()
+        public void TouchedGoodDotsScoreAndLinkWhileTheyFallEverFaster()
         {
             Start(bestScore: 10);
             Run("click Menu DoAction Start", "wait 1.2");
@@ -61,7 +61,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job03_TheTutorialHandLeadsThreeTouchesThenTheRoundSpeedsUp()
+        public void TheTutorialHandLeadsThreeTouchesThenTheRoundSpeedsUp()
         {
             Run("click Menu DoAction Start");
             Assert.Equal(0.5f, game.speed);
@@ -83,7 +83,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job04_AMissedDotEndsTheRoundAndItIsKeptAndReported()
+        public void AMissedDotEndsTheRoundAndItIsKeptAndReported()
         {
             Start(bestScore: 10);
             Run("click Menu DoAction Start");
@@ -107,7 +107,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job05_ALockedThemeCostsItsPriceAndIsAppliedAndKept()
+        public void ALockedThemeCostsItsPriceAndIsAppliedAndKept()
         {
             Run("click Menu DoAction Themes", "wait 0.1", "click Night SetTheme");
             Assert.Equal("Default", game.currentTheme.name);
@@ -130,7 +130,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job06_SoundTurnsOffAndStaysOffAcrossStarts()
+        public void SoundTurnsOffAndStaysOffAcrossStarts()
         {
             Run("click Menu DoAction Sound", "click SoundButton UpdateSprite");
             Assert.Equal(0, AudioListener.volume);
@@ -147,7 +147,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job07_AWatchedVideoRewardsStarsOnCollect()
+        public void AWatchedVideoRewardsStarsOnCollect()
         {
             Run("click Menu DoAction VideoShow");
             Assert.True(Shown("Reward"));
@@ -159,7 +159,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job08_ReadyGiftsRewardOnceAndTheBadgeCountsThem()
+        public void ReadyGiftsRewardOnceAndTheBadgeCountsThem()
         {
             Run("wait 0.2");
             Assert.Equal("2", Find<Text>("Badge").text);
@@ -180,7 +180,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job09_OnlyAPaidProductUnlocksAndIsKept()
+        public void OnlyAPaidProductUnlocksAndIsKept()
         {
             ButtonDisplay offers = Find<ButtonDisplay>("Offers");
             Run("click Menu DoAction NoAds", "click Menu DoAction Doubler", "click Menu DoAction Restore");
@@ -200,7 +200,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job10_TheBoardAndAchievementsShowWhatTheRoundsReported()
+        public void TheBoardAndAchievementsShowWhatTheRoundsReported()
         {
             Start(bestScore: 30);
             Run("click Menu DoAction ShowScores");
@@ -217,7 +217,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job11_TheDonutQuestPutsOnItsThemeRewardsAndCountsDots()
+        public void TheDonutQuestPutsOnItsThemeRewardsAndCountsDots()
         {
             Run("quest accept Donut week", "click Menu DoAction ShowQuests");
             Assert.Equal("Donut", game.currentTheme.name);
@@ -249,7 +249,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job12_BackGoesToMainAndQuitsFromMainButNotDuringARound()
+        public void BackGoesToMainAndQuitsFromMainButNotDuringARound()
         {
             Run("click Menu DoAction Themes", "back");
             Assert.True(Shown("Main"));
@@ -265,7 +265,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job13_ShareHandsOverTheScoreAndTheEndOfRoundPicture()
+        public void ShareHandsOverTheScoreAndTheEndOfRoundPicture()
         {
             Start(bestScore: 10);
             Run("click Menu DoAction Start");
@@ -276,7 +276,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job14_OfferButtonsShowWhatAppliesWithinTheirCounts()
+        public void OfferButtonsShowWhatAppliesWithinTheirCounts()
         {
             GameObject[] offers = Find<ButtonDisplay>("Offers").buttons;
             Assert.True(offers.Single(b => b.name == "Gift").activeSelf);
@@ -301,7 +301,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job15_TheLooksDoWhatTheirCodeSays()
+        public void TheLooksDoWhatTheirCodeSays()
         {
             Text title = Find<Text>("Title");
             Assert.Equal("Join The Dots", title.text);
@@ -336,7 +336,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job16_TheShareSampleCapturesLoadsAndPosts()
+        public void TheShareSampleCapturesLoadsAndPosts()
         {
             Run("click Example takeCapture");
             Assert.IsType<Texture2D>(Find<Renderer>("ScreenshotView").material.mainTexture);
@@ -349,7 +349,7 @@ namespace DotsTests
         }
 
         [Fact]
-        public void Job17_FacebookOpensThePage()
+        public void FacebookOpensThePage()
         {
             Run("click Menu DoAction Facebook");
             Assert.Contains("OpenURL: http://facebook.com/examplestudio", Output);
